@@ -1,0 +1,111 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+public class loopScene : MonoBehaviour {
+	
+		
+		public List<GameObject> parts;
+		private GameObject activePart;
+		
+		System.Random rnd;
+
+	void Start () {
+		rnd = new System.Random();
+		OnContinue();
+	}
+	
+	void Update () {
+	}
+	
+	void OnContinue()
+	{
+		if(!activePart)
+		{
+			
+			GameObject a=Instantiate(GetStartPart(), 
+				Vector3.zero,
+				Quaternion.identity) as GameObject;
+			
+			activePart=a;
+			
+			a.transform.parent = this.transform;
+		}else{
+		
+			GameObject part = GetContinuePart();
+			
+			
+			GameObject a=Instantiate(part, 
+				Vector3.zero,
+				part.transform.rotation
+				
+				) as GameObject;
+				
+			Vector3 p = GetSetPoint(a);
+			a.transform.parent = this.transform;
+			a.transform.position = p;
+		
+			activePart = a;
+		
+		}
+		
+	}
+	
+	GameObject GetStartPart()
+	{
+		return parts[0];
+	}
+	
+	GameObject GetContinuePart()
+	{
+		int index=0;
+		
+		do{
+			index = rnd.Next(0, parts.Count - 1);
+		}while(activePart.GetComponent<loopPart>().outputType 
+		!= parts[index].GetComponent<loopPart>().inputType);
+		
+		Debug.Log(index);
+	
+		return parts[index];
+	}
+	
+	Vector3 GetSetPoint(GameObject target)
+	{
+		Debug.Log(activePart.transform.position.x);
+		Debug.Log(activePart.GetComponent<loopPart>().pointsOut.transform.localPosition.x);
+		Debug.Log("------");
+		
+		Debug.Log(target.transform.position.x);
+		Debug.Log(target.GetComponent<loopPart>().pointsIn.transform.localPosition.x);
+		
+		
+		Vector3 a = activePart.transform.position;
+		Vector3 b = activePart.GetComponent<loopPart>().pointsOut.transform.localPosition;
+		
+		Vector3 c = new Vector3(b.x,0,a.z + b.z);
+		Vector3 d = target.GetComponent<loopPart>().pointsIn.transform.localPosition;
+		
+		return new Vector3(b.x + a.x - d.x,0, c.z - d.z);
+	}
+	
+	void extAddPart()
+	{
+		OnContinue();
+	}
+	
+	void leftPart()
+	{
+
+	}
+	
+	void rightPart()
+	{
+	
+	}
+	
+	void inf()
+	{
+		Debug.Log(activePart.transform.forward);
+	}
+}

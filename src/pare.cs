@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class pare : MonoBehaviour {
+
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
