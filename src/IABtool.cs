@@ -22,7 +22,7 @@ public class IABtool : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent += queryInventorySucceededEvent;
 		GoogleIABManager.queryInventoryFailedEvent += queryInventoryFailedEvent;
 		GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
-		GoogleIABManager.purchaseFailedEvent += GoogleIABManager_purchaseFailedEvent;
+		GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
 		GoogleIABManager.consumePurchaseSucceededEvent += consumePurchaseSucceededEvent;
 		GoogleIABManager.consumePurchaseFailedEvent += consumePurchaseFailedEvent;
 	}
@@ -40,7 +40,7 @@ public class IABtool : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;
 		GoogleIABManager.queryInventoryFailedEvent -= queryInventoryFailedEvent;
 		GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
-		GoogleIABManager.purchaseFailedEvent -= GoogleIABManager_purchaseFailedEvent;
+		GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
 		GoogleIABManager.consumePurchaseSucceededEvent -= consumePurchaseSucceededEvent;
 		GoogleIABManager.consumePurchaseFailedEvent -= consumePurchaseFailedEvent;
 	}

@@ -47,11 +47,10 @@ public class MainMenu : MonoBehaviour {
 		settingPanel.SetActive(false);
 		PlayGameServices.init("YOUR_PLAY_GAMES_APP_ID", true, true, true);
 		
-		// Coins are stored under "XP". If the key was never written, car 2 reads as owned and car
-		// 3 as locked.
+		// Coins are stored under "XP". If the keys were never written, both cars read as locked.
 		coing = PlayerPrefs.GetInt("XP",0);
 		coinGlobalLabel.text = coing.ToString();
-		car2_en = PlayerPrefs.GetInt("CAR2_EN", 1);
+		car2_en = PlayerPrefs.GetInt("CAR2_EN", 0);
 		car3_en = PlayerPrefs.GetInt("CAR3_EN", 0);
 		
 		if (car2_en == 0) {

@@ -75,6 +75,11 @@ public class WebSettings : MonoBehaviour {
 	}
 	
 	private void _updateVars() {
+		int now = (int)System.DateTime.Now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds;
+		if(!_isUpdating && now - PlayerPrefs.GetInt("lastSettingsUpdate", 0) > _maxInterval) {
+			_isUpdating = true;
+			StartCoroutine(WaitForSettingsRequest(new WWW(settingsURL)));
+		}
 	}
 	
 	/// <summary>

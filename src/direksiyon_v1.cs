@@ -255,7 +255,7 @@ public class direksiyon_v1 : MonoBehaviour {
 		if(pause)
 			return;
 		
-		gearStatus = false;
+		gearStatus = true;
 		vitesSprite.GetComponent<UISprite>().spriteName = vites_r;
 		
 	}
@@ -265,7 +265,7 @@ public class direksiyon_v1 : MonoBehaviour {
 		if(pause)
 			return;
 		
-		gearStatus = true;
+		gearStatus = false;
 		vitesSprite.GetComponent<UISprite>().spriteName = vites_d;
 	}
 	

@@ -38,7 +38,7 @@ public class setting : MonoBehaviour {
 			Click_Steering();
 		}
 
-		if(PlayerPrefs.GetInt("",0)==0){
+		if(PlayerPrefs.GetInt("L_R",0)==0){
 			Click_RightControl();
 		}else{
 			Click_LeftControl();
