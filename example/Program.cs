@@ -125,7 +125,8 @@ public static class Program {
 			.Select(o => o.GetComponent<Collider>()).FirstOrDefault(c => c != null);
 		if (carObj == null || other == null) return;
 		var quiet = SendMessageOptions.DontRequireReceiver;
-		foreach (GameObject part in Host.Objects().Where(o => o == carObj || IsChildOf(o, carObj))) {
+		// The car's trigger is larger than its body: trigger messages come first.
+		foreach (GameObject part in Host.Objects().Where(o => o == carObj || IsChildOf(o, carObj)).OrderBy(o => o.GetComponent<Collider>() is BoxCollider b && !b.isTrigger)) {
 			Collider own = part.GetComponent<Collider>();
 			if (own == null || own is WheelCollider || own.isTrigger && other.isTrigger) continue;
 			if (own.isTrigger || other.isTrigger) {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): the player loop. The host registers scene
-// builders, loads a scene and runs frames in real time: Awake, OnEnable, Start, Update, Invoke,
-// coroutines, LateUpdate, the plain physics step, then Destroy and a requested level load.
+// builders, loads a scene and runs frames in real time: the plain physics step, Awake, OnEnable,
+// Start, Update, Invoke, coroutines, LateUpdate, then Destroy and a requested level load.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,6 +76,7 @@ namespace UnityEngine {
 			Time.deltaTime = lastFrame == 0 ? 0.02f : (float)(now - lastFrame);
 			Time.time += Time.deltaTime;
 			lastFrame = now;
+			Physics.Step(Time.deltaTime);
 			var scripts = new List<MonoBehaviour>();
 			foreach (GameObject go in Objects())
 				foreach (Component c in go.components)
@@ -98,7 +99,6 @@ namespace UnityEngine {
 			}
 			foreach (MonoBehaviour s in scripts)
 				if (s.live) CallByName(s, "LateUpdate");
-			Physics.Step(Time.deltaTime);
 			Input.EndFrame();
 			foreach (GameObject go in destroyQueue.ToArray()) DestroyNow(go);
 			destroyQueue.Clear();
