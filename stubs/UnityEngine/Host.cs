@@ -86,8 +86,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour s in scripts)
 				if (s.live) CallByName(s, "Update");
 			foreach (Invocation i in invokes.ToArray()) {
-				if (i.target.destroyed) invokes.Remove(i);
-				if (i.target.destroyed || i.due > Time.time) continue;
+				if (i.due > Time.time) continue;
 				if (i.rate < 0) invokes.Remove(i);
 				else i.due += i.rate;
 				Call(i.target, FindMethod(i.target.GetType(), i.method, false), null);
@@ -132,7 +131,7 @@ namespace UnityEngine {
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (ReferenceEquals(mb, null)) continue;
 					if (active && !mb.awoken) { mb.awoken = true; CallByName(mb, "Awake"); }
-					bool on = active && mb.enabled && !go.destroyed && go.activeInHierarchy;
+					bool on = active && mb.enabled;
 					if (on != mb.live) {
 						mb.live = on;
 						CallByName(mb, on ? "OnEnable" : "OnDisable");

@@ -188,16 +188,10 @@ namespace UnityEngine {
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.Log("SendMessage " + methodName + " has no receiver!");
 		}
 
-		/// <summary>The first active object of that name; "a/b" names the child b of a.</summary>
+		/// <summary>The first active object of that name.</summary>
 		public static GameObject Find(string name) {
-			string[] path = name.Split('/');
-			foreach (GameObject go in Host.Objects()) {
-				if (go.name != path[0] || !go.activeInHierarchy) continue;
-				Transform t = go.transform;
-				for (int i = 1; i < path.Length && t != null; i++)
-					t = t.children.Find(c => c.name == path[i] && c.gameObject.activeSelf);
-				if (t != null) return t.gameObject;
-			}
+			foreach (GameObject go in Host.Objects())
+				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
 
