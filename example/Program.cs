@@ -13,20 +13,28 @@ using Object = UnityEngine.Object;
 public static class Program {
 	public static void Main(string[] args) {
 		Scenes.Start(args.Length > 0 ? args[0] : "menu");
-		Host.Frame();
+		// The first frame (and with it every Start) waits for the first command that is not a stored value.
+		bool started = false;
 		string line;
 		while (!Application.quit && (line = Console.ReadLine()) != null && line.Trim() != "quit") {
+			string first = line.Trim().Split(' ')[0];
+			if (!started && first != "pref" && first != "prefs") { Host.Frame(); started = true; }
 			string answer = Run(line);
 			if (answer != "") Console.WriteLine(answer);
 		}
 	}
 
 	static readonly IFormatProvider inv = CultureInfo.InvariantCulture;
+	/// <summary>The words each command needs, its own name included.</summary>
+	static readonly Dictionary<string, int> counts = new Dictionary<string, int> {
+		{ "wait", 2 }, { "key", 2 }, { "tilt", 2 }, { "show", 2 }, { "pref", 3 }, { "swipe", 3 }, { "drag", 4 } };
 
 	/// <summary>Runs one command; the answer is empty for those that only act.</summary>
 	public static string Run(string line) {
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return "";
+		int words;
+		if (counts.TryGetValue(w[0], out words) && w.Length < words) return "missing argument: " + line;
 		GameObject go = w.Length > 1 ? Find(w[1]) : null;
 		switch (w[0]) {
 			case "wait":

@@ -13,8 +13,8 @@ public class Achievements : MonoBehaviour {
 			return km;
 		}
 		set{
+			PlayerPrefs.SetFloat ("TOTALKM", PlayerPrefs.GetFloat ("TOTALKM", 0) + value - km);
 			km = value;
-			PlayerPrefs.SetFloat ("TOTALKM", PlayerPrefs.GetFloat ("TOTALKM", 0) + km);
 			if(!onCrash && km >=1 && PlayGameServices.isSignedIn())
 				PlayGameServices.unlockAchievement("ACHIEVEMENT_ID_THANKS", true);
 			if(km >= 5 && PlayGameServices.isSignedIn())
@@ -57,7 +57,7 @@ public class Achievements : MonoBehaviour {
 	}
 	
 	public void AddItems(){
-		itemTotal ++;
+		ItemTotal ++;
 		PlayerPrefs.SetInt ("ITEMS", PlayerPrefs.GetInt ("ITEMS", 0)+1);
 			if(PlayerPrefs.GetInt("ITEMS", 0) >=100 && PlayGameServices.isSignedIn())
 				PlayGameServices.unlockAchievement("ACHIEVEMENT_ID_GENEROUS", true);

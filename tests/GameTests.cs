@@ -172,6 +172,9 @@ public class GameTests {
 		Assert.Equal(1f, CrashBar, 3);
 		Assert.Equal("repairBonus", Get<AudioSource>("playSource").clip.name);
 		Assert.Equal(items - 1, Host.Objects().Count(o => o.name == "repairItem(Clone)"));
+		Place(part.itemRepair);
+		Do("hit repairItem");
+		Assert.Equal(1f, CrashBar);
 		int time = Manager.startTimeSn;
 		Do("hit timeItem");
 		Assert.InRange(Manager.startTimeSn - time, 9, 10);
@@ -185,7 +188,7 @@ public class GameTests {
 		Assert.Null(Obj("finish(Clone)"));
 		Assert.False(Active("timeAnmObj"));
 		Do("click LoopManager pauseClick");
-		Assert.Equal("32", Get<UILabel>("lbcoins").text);
+		Assert.Equal("33", Get<UILabel>("lbcoins").text);
 	}
 
 	[Fact]
@@ -320,11 +323,18 @@ public class GameTests {
 		Assert.Equal(100, Pref("ITEMS"));
 		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_GENEROUS", Log);
 		SetField(Manager, "kmTotal", 1f);
-		Do("wait 1.1");
-		Assert.True(PlayerPrefs.GetFloat("TOTALKM") >= 100.5f);
+		Do("wait 2.1");
+		// Each second's km total adds only what was driven since the last one.
+		Assert.Equal(99.5f + (float)Field(Manager, "kmTotal"), PlayerPrefs.GetFloat("TOTALKM"), 3);
 		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_THANKS", Log);
 		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_IN_A_ROW", Log);
 		Assert.DoesNotContain("ACHIEVEMENT_ID_WITH_NO_FEAR", Log);
+		for (int i = 3; i <= 15; i++) {
+			Assert.DoesNotContain("ACHIEVEMENT_ID_PARTY", Log);
+			Place(Manager.parts[0].GetComponent<loopPartV2>().itemRepair);
+			Do("hit repairItem");
+		}
+		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_PARTY", Log);
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ public class UILabel : UIWidget {
 
 public class UISprite : UIWidget {
 	public string spriteName = "";
-	public float fillAmount = 1;
+	public float fillAmount { get; set { field = Mathf.Clamp(value, 0, 1); } } = 1;
 }
 
 public class NGUITools {
