@@ -65,7 +65,6 @@ public class Achievements : MonoBehaviour {
 	}
 
 	public void reset(){
-		 km = 0;
 		 time = 0;
 		 onCrash  = false;
 		 itemTotal = 0;

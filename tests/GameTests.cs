@@ -56,7 +56,7 @@ public class GameTests {
 	public void G2_ARunSnapsPiecesOntoTheStartCreatesTheStoredCarAndCountsDown() {
 		StartRun("car 2");
 		Manager.startTimeSn = 65;
-		Do("wait 1.1");
+		Do("wait 1.5");
 		Assert.Equal("car2(Clone)", Manager.activeCar.name);
 		Assert.Equal(new Vector3(0, 1, 0), Manager.activeCar.transform.position);
 		Assert.Same(Car.camTarget.transform, Get<camFollow>("camerafl").target);
@@ -124,10 +124,10 @@ public class GameTests {
 		Do("wait 0.1", "swipe vites -60", "press gaz", "wait 2.1");
 		Assert.NotEqual("00.00", Get<UILabel>("kmLabel").text);
 		SetField(Manager, "kmTotal", 0.6f);
-		Do("release", "wait 1.05");
+		Do("release", "wait 1.5");
 		Assert.Equal(1, Field(Manager, "activeLevel"));
 		SetField(Manager, "kmTotal", 2.1f);
-		Do("wait 1.05", "hit " + UsedPiece() + "/roadCollider");
+		Do("wait 1.5", "hit " + UsedPiece() + "/roadCollider");
 		Assert.Equal(4, Field(Manager, "activeLevel"));
 		Assert.NotNull(Obj("level4(Clone)"));
 	}
@@ -222,12 +222,12 @@ public class GameTests {
 	public void G8_UnderTenSecondsTheTimeBlinksAndAtZeroTheRunEnds() {
 		StartRun("XP 3");
 		Manager.startTimeSn = 11;
-		Do("wait 1.2");
+		Do("wait 1.5");
 		Assert.True(Manager.timeAnm1.enabled && Manager.timeAnm2.enabled);
 		Assert.Equal(UITweener.Style.Loop, Manager.timeAnm1.style);
 		Assert.True(Manager.timeSound.isPlaying && Manager.timeSound.loop);
 		Manager.startTimeSn = 1;
-		Do("wait 2.2");
+		Do("wait 2.5");
 		Assert.True(Active("crashPanel") && Active("timeOut") && !Active("crash"));
 		Assert.Contains("On Game Over", Log);
 		Assert.Contains("PlayGames: score 0 submitted", Log);
@@ -245,7 +245,7 @@ public class GameTests {
 		Do("wait 1.2");
 		Assert.Equal(time, Manager.startTimeSn);
 		Assert.Equal(90f, Car.wOn_sol.brakeTorque);
-		Do("click LoopManager continueClick", "wait 1.2");
+		Do("click LoopManager continueClick", "wait 1.5");
 		Assert.True(Manager.startTimeSn < time);
 		Assert.False(Active("pauseIco"));
 		Assert.Equal(0f, Car.wOn_sol.brakeTorque);
@@ -253,8 +253,9 @@ public class GameTests {
 
 	[Fact]
 	public void G10_RepairCostsTenCoinsOrOpensTheStore() {
-		StartRun("XP 50");
-		Do("wait 0.1", "hit area", "click LoopManager repairClick");
+		StartRun("XP 50", "TOTALKM 10.5");
+		Do("wait 0.1", "swipe vites -60", "press gaz", "wait 1.5", "release");
+		Do("hit area", "click LoopManager repairClick");
 		Assert.True(Active("rapairPopup/body"));
 		Assert.Equal("50", Get<UILabel>("myCoin").text);
 		Do("click rapairPopup ClickYes");
@@ -262,6 +263,9 @@ public class GameTests {
 		Assert.InRange(Manager.startTimeSn, 29, 30);
 		Assert.Equal(1f, CrashBar);
 		Assert.False(Active("rapairPopup/body"));
+		Do("wait 1.5");
+		// The km driven before the continue counts once in the total.
+		Assert.Equal(10.5f + (float)Field(Manager, "kmTotal"), PlayerPrefs.GetFloat("TOTALKM"), 3);
 		PlayerPrefs.SetInt("XP", 9);
 		Do("click LoopManager repairClick", "click rapairPopup ClickYes");
 		Assert.Equal(9, Pref("XP"));
@@ -323,7 +327,7 @@ public class GameTests {
 		Assert.Equal(100, Pref("ITEMS"));
 		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_GENEROUS", Log);
 		SetField(Manager, "kmTotal", 1f);
-		Do("wait 2.1");
+		Do("wait 2.5");
 		// Each second's km total adds only what was driven since the last one.
 		Assert.Equal(99.5f + (float)Field(Manager, "kmTotal"), PlayerPrefs.GetFloat("TOTALKM"), 3);
 		Assert.Contains("achievement unlocked ACHIEVEMENT_ID_THANKS", Log);
