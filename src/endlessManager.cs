@@ -177,7 +177,7 @@ public class endlessManager : MonoBehaviour {
 		
 		if(startTimeSn > 0)
 		{
-			startTimeSn--;		
+			System.Threading.Interlocked.Decrement(ref startTimeSn);		
 		}
 		else 
 		{
@@ -580,7 +580,7 @@ public class endlessManager : MonoBehaviour {
     			Invoke("EndAnm",1);
 
 		
-		startTimeSn += 10;
+		System.Threading.Interlocked.Add(ref startTimeSn, 10);
 		timeDiff=startTimeSn/100f;
 	}
 	
@@ -639,7 +639,7 @@ public class endlessManager : MonoBehaviour {
 	{
 		sound.play_TimeBonus(true);
 
-		startTimeSn += 10;
+		System.Threading.Interlocked.Add(ref startTimeSn, 10);
 		timeDiff=startTimeSn/100f;
 		
 		timeAnmObj.SetActive(true);

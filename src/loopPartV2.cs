@@ -102,7 +102,7 @@ public class loopPartV2 : MonoBehaviour {
 		actiVetemp = Instantiate(levels[lvl]) as GameObject;
 		actiVetemp.transform.parent = this.transform;
 		actiVetemp.transform.localPosition  = Vector3.zero;
-		actiVetemp.transform.rotation = new Quaternion(0f,0f,0f,0f);
+		actiVetemp.transform.rotation = Quaternion.identity;
 			actiVetemp.SetActive(true);
 		
 		int ad = rnd.Next(0, 100);
@@ -138,7 +138,7 @@ public class loopPartV2 : MonoBehaviour {
 		}
 		
 		var tSN = lastItem.transform.childCount;
-		int ad = rnd.Next(0, tSN-1);
+		int ad = rnd.Next(0, tSN);
 		
 		var target = lastItem.transform.GetChild(ad).gameObject;
 		

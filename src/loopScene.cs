@@ -61,7 +61,7 @@ public class loopScene : MonoBehaviour {
 		int index=0;
 		
 		do{
-			index = rnd.Next(0, parts.Count - 1);
+			index = rnd.Next(0, parts.Count);
 		}while(activePart.GetComponent<loopPart>().outputType 
 		!= parts[index].GetComponent<loopPart>().inputType);
 		

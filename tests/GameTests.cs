@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -342,9 +343,12 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void L1_EachAddedPieceStartsWhereTheLastOneEnds() {
+	public async Task L1_EachAddedPieceStartsWhereTheLastOneEnds() {
 		Start("loop");
-		Do("wait 0.05", "click loopScene extAddPart", "click loopScene extAddPart");
+		// Only the last piece can follow: it must still be picked, and the game must not freeze.
+		foreach (int i in new[] { 0, 1 }) Get<loopScene>("loopScene").parts[i].GetComponent<loopPart>().inputType = 2;
+		Task added = Task.Run(() => Do("wait 0.05", "click loopScene extAddPart", "click loopScene extAddPart"));
+		Assert.Same(added, await Task.WhenAny(added, Task.Delay(5000)));
 		Transform scene = Obj("loopScene").transform;
 		Assert.Equal(3, scene.childCount);
 		for (int i = 0; i < 3; i++) Assert.Equal(new Vector3(0, 0, 20 * i), scene.GetChild(i).position);
