@@ -89,7 +89,7 @@ public class endlessManager : MonoBehaviour {
 		}
 		if(gameover)
 		{
-            Invoke("ShowAdd",1f);
+            Invoke("ShowAd",1f);
 
             timeAnm1.style = UITweener.Style.Once;
 			timeAnm2.style = UITweener.Style.Once;
@@ -102,7 +102,7 @@ public class endlessManager : MonoBehaviour {
 		}
 	}
 
-    void ShowAdd()
+    void ShowAd()
     {
         AdMobAndroid.displayInterstital();
         
@@ -213,7 +213,7 @@ public class endlessManager : MonoBehaviour {
        	SnapObject(key,exkey,keyPoint,exkeyPoint);
     }
     
-    private Vector3 WhatEqual(GameObject point)
+    private Vector3 OppositeDirection(GameObject point)
     {
     	if(point.transform.forward == Vector3.forward)
     		return Vector3.back;
@@ -235,10 +235,10 @@ public class endlessManager : MonoBehaviour {
     		finishCount=0;
     		int finishPoint = target.GetComponent<loopPartV2>().pointList[targetPoint].pointType - 1;
     		var placeHolder =target.GetComponent<loopPartV2>().pointList[targetPoint];
-			var pos1 = placeHolder.point.transform.position;
-			pos1.y = 0.05f;
+			var finishPos = placeHolder.point.transform.position;
+			finishPos.y = 0.05f;
 			var rotation = placeHolder.point.transform.rotation;
-			var finishPlane = Instantiate(finish[finishPoint],pos1,rotation
+			var finishPlane = Instantiate(finish[finishPoint],finishPos,rotation
 			 ) as GameObject;
 			finishPlane.transform.parent = placeHolder.point.transform;
 		}
@@ -252,7 +252,7 @@ public class endlessManager : MonoBehaviour {
     	target.GetComponent<loopPartV2>().pointList[targetPoint].atachPoint = 
     	snapObj.GetComponent<loopPartV2>().pointList[snapPoint];
 
-    	Vector3 rotatePos = WhatEqual(target.GetComponent<loopPartV2>().pointList[targetPoint].point);
+    	Vector3 rotatePos = OppositeDirection(target.GetComponent<loopPartV2>().pointList[targetPoint].point);
     	while(snapObj.GetComponent<loopPartV2>().pointList[snapPoint].point.transform.forward != rotatePos)
     	{
     		snapObj.transform.Rotate(new Vector3(0,90f,0));
@@ -318,36 +318,36 @@ public class endlessManager : MonoBehaviour {
 			newPartIndex = actValue;
     	}while(!parts[newPartIndex].GetComponent<loopPartV2>().validPoint(pointType,partType));
     	
-    	GameObject parts1 = parts[newPartIndex];
+    	GameObject newPart = parts[newPartIndex];
     	
-    	parts1.transform.position = Vector3.zero;
-    	parts1.transform.rotation = Quaternion.identity;
-    	parts1.GetComponent<loopPartV2>().valid = true;
-    	int targetPoint1=0;
+    	newPart.transform.position = Vector3.zero;
+    	newPart.transform.rotation = Quaternion.identity;
+    	newPart.GetComponent<loopPartV2>().valid = true;
+    	int snapPoint=0;
     	
 	
 
     	
-    	for(int i =0;i!=parts1.GetComponent<loopPartV2>().pointList.Count;i++)
+    	for(int i =0;i!=newPart.GetComponent<loopPartV2>().pointList.Count;i++)
     	{
-    		parts1.GetComponent<loopPartV2>().pointList[i].status=false;	
+    		newPart.GetComponent<loopPartV2>().pointList[i].status=false;	
     	}
 
-    	for(int i =0;i!=parts1.GetComponent<loopPartV2>().pointList.Count;i++)
+    	for(int i =0;i!=newPart.GetComponent<loopPartV2>().pointList.Count;i++)
     	{
-    		parts1.GetComponent<loopPartV2>().pointList[i].status=false;	    	
-    		if(parts1.GetComponent<loopPartV2>().pointList[i].pointType == pointType)
+    		newPart.GetComponent<loopPartV2>().pointList[i].status=false;	    	
+    		if(newPart.GetComponent<loopPartV2>().pointList[i].pointType == pointType)
     		{
-    			targetPoint1 = i;
+    			snapPoint = i;
     			break;
     		}
     	}
     	
-    	AddLifePart(parts1);
+    	AddLifePart(newPart);
     	
-    	parts1.GetComponent<loopPartV2>().SetLevel(activeLevel);
+    	newPart.GetComponent<loopPartV2>().SetLevel(activeLevel);
     	 
-    	SnapObject(target,parts1,targetPoint,targetPoint1);
+    	SnapObject(target,newPart,targetPoint,snapPoint);
     }
     
     void ExFillPart(GameObject exPart)
@@ -376,7 +376,7 @@ public class endlessManager : MonoBehaviour {
     	
     	camerafl.SendMessage("setTarget",newcar.GetComponent<car>().camTarget.transform);
 
-    	newcar.GetComponent<car>().SetManager(this.gameObject.GetComponent<endlessManager>());
+    	newcar.GetComponent<car>().SetManager(this);
     }
     
     public	 GameObject crashProgress;
@@ -406,11 +406,10 @@ public class endlessManager : MonoBehaviour {
     {
         GetComponent<Achievements>().OnCrash=true;
     
-    	GameObject crash = this.crashProgress;
-    	float progresVal = crash.GetComponent<UISprite>().fillAmount;
+    	float progresVal = crashProgress.GetComponent<UISprite>().fillAmount;
     	if(progresVal - 0.1f >= 0f)
     	{
-    		crash.GetComponent<UISprite>().fillAmount=progresVal - 0.1f;
+    		crashProgress.GetComponent<UISprite>().fillAmount=progresVal - 0.1f;
     		if(typ == 0)
     			sound.play_crash(true);
     		else
@@ -422,10 +421,9 @@ public class endlessManager : MonoBehaviour {
     		gameovertype = 1;
     		sound.play_gameover(true);
     	
-    		float bonusses = calcBonus();
     	int coinAdd = calcCoin();
         
-    	crash.GetComponent<UISprite>().fillAmount=0;
+    	crashProgress.GetComponent<UISprite>().fillAmount=0;
     	PlayPanel.GetComponent<playPanel>().onCrash(time2string(time),
     	activeCar.GetComponent<car>().getTimeItem().ToString(),
     	activeCar.GetComponent<car>().getRepairItem().ToString(),
@@ -436,7 +434,7 @@ public class endlessManager : MonoBehaviour {
     	
     	PlayGameServices.submitScore("YOUR_LEADERBOARD_ID", (int) (kmTotal * 100));
     	
-    	Invoke("ShowAdd", 1f);
+    	Invoke("ShowAd", 1f);
     	
     	activeCar.GetComponent<car>().onPause(true);
     	timerStop();
@@ -482,8 +480,7 @@ public class endlessManager : MonoBehaviour {
     void OnGameOver()
     {
 		timeAnmEnb = false;
-    	GameObject crash = this.crashProgress;
-    	crash.GetComponent<UISprite>().fillAmount=0;
+    	crashProgress.GetComponent<UISprite>().fillAmount=0;
     	
     	activeCar.GetComponent<car>().onPause(true);
     	timerStop();
@@ -557,13 +554,13 @@ public class endlessManager : MonoBehaviour {
     public GameObject repairpopup;
     public GameObject buyPopup;
     
-    string time2string(int ms)
+    string time2string(int seconds)
 	{
-		int mod = ms/60;
+		int minutes = seconds/60;
 		
-		int mod2 = ms%60;
+		int restSeconds = seconds%60;
 
-		return mod.ToString("00") + ":" + mod2.ToString("00");
+		return minutes.ToString("00") + ":" + restSeconds.ToString("00");
 	}
 	
 	public void AddTime()
@@ -595,8 +592,6 @@ public class endlessManager : MonoBehaviour {
 			return;	
 		}
 				
-		float metersPerSec = (((float)time/60)/60);
-		
 		float kmPer = speed / 60.0f /60.0f;
 		kmTotal+=kmPer;
 		kmTotalSubTime +=kmPer;
