@@ -69,7 +69,7 @@ public class car : MonoBehaviour {
 		carSource = GetComponent<AudioSource>();
 		direksiyon_v1 = direksiyon.GetComponent<direksiyon_v1>();
 		gameMode = PlayerPrefs.GetInt("GameMode", 0);
-		this.rigidbody.centerOfMass = new Vector3(centerOfMass.x, centerOfMass.y, centerOfMass.z);
+		this.rigidbody.centerOfMass = centerOfMass;
 		defaultMaterial = transform.renderer.material;
 		
     }
@@ -221,13 +221,13 @@ public class car : MonoBehaviour {
 		{
 	        if(collision.gameObject.transform.parent.gameObject.tag == "engel02") {
 				collision.gameObject.transform.parent.gameObject.tag = "Untagged";
-				endMan.GetComponent<endlessManager>().OnCrash(1);
+				endMan.OnCrash(1);
 			}
 			else if(collision.gameObject.transform.parent.gameObject.tag == "engel03") {
 				collision.gameObject.transform.parent.gameObject.tag = "Untagged";
-				endMan.GetComponent<endlessManager>().OnCrash(0);
+				endMan.OnCrash(0);
 			} else if(collision.gameObject.tag == "area") {
-				endMan.GetComponent<endlessManager>().OnCrash(0);
+				endMan.OnCrash(0);
 			}
 		}
     }
@@ -247,7 +247,7 @@ public class car : MonoBehaviour {
 			endMan.TimeItem();
 		} else if(other.gameObject.tag == "finish") {
 			other.gameObject.tag = "Untagged";
-			other.gameObject.SendMessage("unnecessary");
+			other.gameObject.SendMessage("RemoveLater");
 			endMan.AddTime();
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class finishObj : MonoBehaviour {
 
-	void unnecessary()
+	void RemoveLater()
 	{
 		Invoke("DestroyWait",1);
 	}
