@@ -82,7 +82,7 @@ public class loopPartV2 : MonoBehaviour {
 	
 	
 	System.Random rnd = new System.Random();
-	GameObject actiVetemp=null;
+	GameObject levelObj=null;
 	public void SetLevel(int lvl)
 	{		
 		if(master)
@@ -96,36 +96,36 @@ public class loopPartV2 : MonoBehaviour {
 		if(levels.Count == 0)
 			return;
 		
-			if(actiVetemp != null)
-				Destroy(actiVetemp);
+			if(levelObj != null)
+				Destroy(levelObj);
 		
-		actiVetemp = Instantiate(levels[lvl]) as GameObject;
-		actiVetemp.transform.parent = this.transform;
-		actiVetemp.transform.localPosition  = Vector3.zero;
-		actiVetemp.transform.rotation = Quaternion.identity;
-			actiVetemp.SetActive(true);
+		levelObj = Instantiate(levels[lvl]) as GameObject;
+		levelObj.transform.parent = this.transform;
+		levelObj.transform.localPosition  = Vector3.zero;
+		levelObj.transform.rotation = Quaternion.identity;
+			levelObj.SetActive(true);
 		
-		int ad = rnd.Next(0, 100);
+		int roll = rnd.Next(0, 100);
 		if(lvl == 0)
 		{
-			if(ad > 30 && ad <65)
+			if(roll > 30 && roll <65)
 			{
 				
-				AddRepairItem(actiVetemp);
+				AddRepairItem(levelObj);
 			}
 		}
 		else if(lvl ==1)
 		{
-			if(ad > 35 && ad <65)
+			if(roll > 35 && roll <65)
 			{
-				AddRepairItem(actiVetemp);
+				AddRepairItem(levelObj);
 			}
 		}
 		else if(lvl >=2)
 		{
-			if(ad > 45 && ad <65)
+			if(roll > 45 && roll <65)
 			{
-				AddRepairItem(actiVetemp);
+				AddRepairItem(levelObj);
 			}
 		}
 	}
@@ -137,10 +137,9 @@ public class loopPartV2 : MonoBehaviour {
 			return;
 		}
 		
-		var tSN = lastItem.transform.childCount;
-		int ad = rnd.Next(0, tSN);
+		int childIndex = rnd.Next(0, lastItem.transform.childCount);
 		
-		var target = lastItem.transform.GetChild(ad).gameObject;
+		var target = lastItem.transform.GetChild(childIndex).gameObject;
 		
 		GameObject itemObj;
 		if(itemsCount < 2)

@@ -23,29 +23,29 @@ public class loopScene : MonoBehaviour {
 		if(!activePart)
 		{
 			
-			GameObject a=Instantiate(GetStartPart(), 
+			GameObject newPart=Instantiate(GetStartPart(), 
 				Vector3.zero,
 				Quaternion.identity) as GameObject;
 			
-			activePart=a;
+			activePart=newPart;
 			
-			a.transform.parent = this.transform;
+			newPart.transform.parent = this.transform;
 		}else{
 		
 			GameObject part = GetContinuePart();
 			
 			
-			GameObject a=Instantiate(part, 
+			GameObject newPart=Instantiate(part, 
 				Vector3.zero,
 				part.transform.rotation
 				
 				) as GameObject;
 				
-			Vector3 p = GetSetPoint(a);
-			a.transform.parent = this.transform;
-			a.transform.position = p;
+			Vector3 p = GetSetPoint(newPart);
+			newPart.transform.parent = this.transform;
+			newPart.transform.position = p;
 		
-			activePart = a;
+			activePart = newPart;
 		
 		}
 		
@@ -80,13 +80,12 @@ public class loopScene : MonoBehaviour {
 		Debug.Log(target.GetComponent<loopPart>().pointsIn.transform.localPosition.x);
 		
 		
-		Vector3 a = activePart.transform.position;
-		Vector3 b = activePart.GetComponent<loopPart>().pointsOut.transform.localPosition;
+		Vector3 activePos = activePart.transform.position;
+		Vector3 outPoint = activePart.GetComponent<loopPart>().pointsOut.transform.localPosition;
 		
-		Vector3 c = new Vector3(b.x,0,a.z + b.z);
-		Vector3 d = target.GetComponent<loopPart>().pointsIn.transform.localPosition;
+		Vector3 inPoint = target.GetComponent<loopPart>().pointsIn.transform.localPosition;
 		
-		return new Vector3(b.x + a.x - d.x,0, c.z - d.z);
+		return new Vector3(outPoint.x + activePos.x - inPoint.x,0, activePos.z + outPoint.z - inPoint.z);
 	}
 	
 	void extAddPart()
