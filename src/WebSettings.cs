@@ -95,31 +95,29 @@ public class WebSettings : MonoBehaviour {
 			
 			
 			try {
-				System.DateTime inow = System.DateTime.Now;
 				// Seconds since 1970 in local time, truncated to int. For example, one day after
 				// 1970 gives 86400.
-				System.TimeSpan ts = inow.Subtract(new System.DateTime(1970, 1, 1));
-				int unixTimestamp = (int)ts.TotalSeconds;
+				int unixTimestamp = (int)System.DateTime.Now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds;
 				
-				object sonuc = Prime31.Json.jsonDecode(www.text);
+				Hashtable sonuc = Prime31.Json.jsonDecode(www.text) as Hashtable;
 				
-				if(sonuc is Hashtable)
+				if(sonuc != null)
 				{
-					admobPubId = (string)((Hashtable)sonuc)["admobPubId"];
-					admobInterAd = (string)((Hashtable)sonuc)["admobInterAd"];
-					admobBannerAd = (string)((Hashtable)sonuc)["admobBannerAd"];
-					admobExitAd = (string)((Hashtable)sonuc)["admobExitAd"];
-					chartboostAppid = (string)((Hashtable)sonuc)["chartboostAppid"];
-					chartboostSecret = (string)((Hashtable)sonuc)["chartboostSecret"];
-					interstitialPrimary = (string)((Hashtable)sonuc)["interstitialPrimary"];
-					interstitialSecondary = (string)((Hashtable)sonuc)["interstitialSecondary"];
+					admobPubId = (string)sonuc["admobPubId"];
+					admobInterAd = (string)sonuc["admobInterAd"];
+					admobBannerAd = (string)sonuc["admobBannerAd"];
+					admobExitAd = (string)sonuc["admobExitAd"];
+					chartboostAppid = (string)sonuc["chartboostAppid"];
+					chartboostSecret = (string)sonuc["chartboostSecret"];
+					interstitialPrimary = (string)sonuc["interstitialPrimary"];
+					interstitialSecondary = (string)sonuc["interstitialSecondary"];
 					// The JSON decoder returns numbers as double, so each number is cast to double
 					// before int. For example, 10.0 becomes 10.
-					interstitialDailyLimit = (int)((double)((Hashtable)sonuc)["interstitialDailyLimit"]);
-					spAdmob = (int)((double)((Hashtable)sonuc)["spAdmob"]);
-					spBigScreen = (int)((double)((Hashtable)sonuc)["spBigScreen"]);
-					mpAdmob = (int)((double)((Hashtable)sonuc)["mpAdmob"]);
-					mpBigScreen = (int)((double)((Hashtable)sonuc)["mpBigScreen"]);
+					interstitialDailyLimit = (int)((double)sonuc["interstitialDailyLimit"]);
+					spAdmob = (int)((double)sonuc["spAdmob"]);
+					spBigScreen = (int)((double)sonuc["spBigScreen"]);
+					mpAdmob = (int)((double)sonuc["mpAdmob"]);
+					mpBigScreen = (int)((double)sonuc["mpBigScreen"]);
 					
 					PlayerPrefs.SetInt("lastSettingsUpdate", unixTimestamp);
 					PlayerPrefs.SetString("admobPubId", admobPubId);
