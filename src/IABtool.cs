@@ -13,7 +13,7 @@ public class IABtool : MonoBehaviour {
 	public GameObject buyPanel;
 	public UILabel coinLabel;
 	public GameObject main;
-	bool blinkEn;
+	bool billingEn;
 
 	void OnEnable()
 	{
@@ -49,7 +49,7 @@ public class IABtool : MonoBehaviour {
 	void billingSupportedEvent()
 	{
 
-		blinkEn = true;
+		billingEn = true;
 		Debug.Log ("Billing Ok");
 		GoogleIAB.queryInventory(skus);
 		itemsParent.gameObject.SetActive(true);
@@ -59,7 +59,7 @@ public class IABtool : MonoBehaviour {
 
 	private void billingNotSupportedEvent(string error)
 	{
-		blinkEn = false;
+		billingEn = false;
 		errorMessage.SetActive(true);
 		itemsParent.gameObject.SetActive(false);
 		loader.SetActive (false);
@@ -84,7 +84,7 @@ public class IABtool : MonoBehaviour {
 
 	private void queryInventoryFailedEvent(string error)
 	{
-		Debug.Log (("Skus IAB Error " + error));
+		Debug.Log ("Skus IAB Error " + error);
 		errorMessage.SetActive(true);
 		loader.SetActive (false);
 	}
@@ -121,7 +121,7 @@ public class IABtool : MonoBehaviour {
 	}
 	
 
-	public void StartBling()
+	public void StartBilling()
 	{
 
 			loader.SetActive(true);

@@ -4,11 +4,11 @@ public class buyCoin : MonoBehaviour {
 	public GameObject main, body;
 	
 	/// <summary>
-	/// Shows the store body, then calls StartBling on the IABtool of this object.
+	/// Shows the store body, then calls StartBilling on the IABtool of this object.
 	/// </summary>
 	public void ShowBuyNow() {
 		body.SetActive(true);
-		GetComponent<IABtool>().StartBling();
+		GetComponent<IABtool>().StartBilling();
 	}
 	
 	public void ClickClose () {

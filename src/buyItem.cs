@@ -5,14 +5,14 @@ public class buyItem : MonoBehaviour {
 	private string productID;
 	private int coin;
 	
-	public void SetSkus(GoogleSkuInfo skus) {
-		productID = skus.productId;
-		string[] valures = skus.description.Split(' ');
+	public void SetSkus(GoogleSkuInfo sku) {
+		productID = sku.productId;
+		string[] words = sku.description.Split(' ');
 		// The coin count is the first word of the description with dots removed, so "1.000 Coins"
 		// gives 1000. A non-numeric first word throws.
-		coin = System.Convert.ToInt32(valures[0].Replace(".", string.Empty));
+		coin = System.Convert.ToInt32(words[0].Replace(".", string.Empty));
 		buyLabel.text = coin.ToString();
-		priceLabel.text = skus.price;
+		priceLabel.text = sku.price;
 	}
 	
 	void OnClick () {
