@@ -137,9 +137,9 @@ public static class Scenes {
 		follow.AddComponent<camFollow>();
 		camSelect cams = O("camSelect").AddComponent<camSelect>();
 		cams.cams = follow;
-		cams.camSettings = new List<camSelect.sttIn> {
-			new camSelect.sttIn { height = 3, distance = 6 }, new camSelect.sttIn { height = 6, distance = 10 },
-			new camSelect.sttIn { height = 1.5f, distance = 4 } };
+		cams.camSettings = new List<camSelect.camSetting> {
+			new camSelect.camSetting { height = 3, distance = 6 }, new camSelect.camSetting { height = 6, distance = 10 },
+			new camSelect.camSetting { height = 1.5f, distance = 4 } };
 
 		GameObject manager = O("LoopManager");
 		endlessManager em = manager.AddComponent<endlessManager>();

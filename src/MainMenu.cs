@@ -25,7 +25,7 @@ public class MainMenu : MonoBehaviour {
 	bool tableOpenClose;
 	int car2_en, car3_en, coing;
 	public int MaxLevelCount = 40;
-	System.Collections.Generic.List<GameObject> levelList = new System.Collections.Generic.List<GameObject>();
+	List<GameObject> levelList = new List<GameObject>();
 	void Start () {
 		// Only screens at least 1280 pixels wide switch to quality level index 1. Smaller screens
 		// keep the project default.

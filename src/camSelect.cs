@@ -8,10 +8,10 @@ using System.Collections.Generic;
 public class camSelect : MonoBehaviour {
 	public GameObject cams;
 	[System.Serializable]
-	public class sttIn {
+	public class camSetting {
 		public float height, distance;
 	}
-	public List<sttIn> camSettings;
+	public List<camSetting> camSettings;
 	
 	private int camSwitch;
 
